@@ -43,7 +43,7 @@ public class ZombieSpawner : MonoBehaviour
 
     void Update()
     {
-		if (GameController.instance.gameState == GameController.GameState.PLAYING) 
+		if (GameController.instance.gameState == GameController.GameState.Playing) 
 		{
 			zombieSpawnTimer -= Time.deltaTime;
 			if (zombieSpawnTimer < 0.0f) 
