@@ -222,7 +222,7 @@ public static class Host
 		return gameObject.AddComponent<T>();
 	}
 
-	static GameObject Nav(string back, string next, GameObject parent)
+	static NavigationManager Nav(string back, string next, GameObject parent)
 	{
 		NavigationManager navigation = Add<NavigationManager>("NavigationManager");
 		navigation.sceneToGoBack = back;
@@ -236,7 +236,7 @@ public static class Host
 		{
 			Btn("ButtonNextClick", parent, navigation.ButtonNextClick);
 		}
-		return navigation.gameObject;
+		return navigation;
 	}
 
 	static void Title()
@@ -255,7 +255,7 @@ public static class Host
 		// Settings, its main canvas with play, and its settings canvas
 		Settings settings = Add<Settings>("Settings");
 		GameObject ui = settings.uiCanvas = Obj("uiCanvas");
-		NavigationManager navigation = Nav(null, "Garage", ui).GetComponent<NavigationManager>();
+		NavigationManager navigation = Nav(null, "Garage", ui);
 		Btn("ButtonSettingsClick", ui, settings.ButtonSettingsClick);
 		GameObject canvas = settings.settingsCanvas = Obj("settingsCanvas");
 		Fill<Toggle>(settings, canvas);
@@ -308,7 +308,7 @@ public static class Host
 	{
 		Camera("MainCamera");
 		Text cash = Label("textCurrentCash");
-		GameObject loadingPanel = Nav("Garage", null, null).GetComponent<NavigationManager>().loadingPanel;
+		GameObject loadingPanel = Nav("Garage", null, null).loadingPanel;
 		for (int i = 0; i < locations.Length; i++)
 		{
 			LocationToBuy location = Add<LocationToBuy>(locations[i]);
