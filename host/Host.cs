@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static class Host
 {
 	// Locations, each the name of its game scene, and the car shop's prices
-	public static readonly string[] locations = { "Town", "Wasteland" };
+	static readonly string[] locations = { "Town", "Wasteland" };
 	static readonly int[] locationPrices = { 0, 2500 };
 	static readonly int[] carPrices = { 0, 1500, 4000 };
 	static GameObject[] cars, roads, zombies;

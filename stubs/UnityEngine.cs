@@ -523,7 +523,7 @@ namespace UnityEngine.SocialPlatforms
 
 		public void ReportProgress(string achievementId, double progress, Action<bool> callback)
 		{
-			if (localUser.authenticated && progress >= 100)
+			if (localUser.authenticated)
 			{
 				achievements.Add(achievementId);
 			}
