@@ -178,10 +178,7 @@ namespace UnityEngine
 		// The game's launch: nothing kept from before, saved data read anew, the first scene loaded
 		public static void Start(string sceneName)
 		{
-			foreach (GameObject gameObject in scene.ToList())
-			{
-				Object.Destroy(gameObject);
-			}
+			scene.ForEach(g => g.kept = false);
 			PlayerPrefs.values = null;
 			Load(sceneName);
 		}
