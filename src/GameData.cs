@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 // This class stores and retrieves data from the registry using PlayerPrefs
 // http://docs.unity3d.com/ScriptReference/PlayerPrefs.html
@@ -150,25 +151,27 @@ public static class GameData
 		// On first read the current day is saved, so later calls return the same first date.
 		if(string.IsNullOrEmpty(PlayerPrefs.GetString("FIRSTTIMEPLAYED", string.Empty)))
 		{
-			PlayerPrefs.SetString("FIRSTTIMEPLAYED", DateTime.Today.ToString());
+			PlayerPrefs.SetString("FIRSTTIMEPLAYED", DateTime.Today.ToString("s"));
 		}
 
-		// Dates are written and parsed with the current culture's format; a culture change between
-		// runs can make Parse throw.
-		DateTime datetime = DateTime.Parse(PlayerPrefs.GetString("FIRSTTIMEPLAYED",  DateTime.Today.ToString() ));
+		// Dates are written in the sortable format, which is the same in every language, so a
+		// language change between runs still reads them; a date saved before in the device's own
+		// format is written again in it.
+		DateTime datetime = ParseDate(PlayerPrefs.GetString("FIRSTTIMEPLAYED",  DateTime.Today.ToString("s") ));
+		PlayerPrefs.SetString("FIRSTTIMEPLAYED", datetime.ToString("s"));
 		return datetime; 
 	}
 
 	public static void SetFirstTimePlayed()
 	{			
-		PlayerPrefs.SetString("FIRSTTIMEPLAYED", DateTime.Today.ToString());
+		PlayerPrefs.SetString("FIRSTTIMEPLAYED", DateTime.Today.ToString("s"));
 	}
 
 	public static DateTime GetLastTimePlayed()
 	{
 		// With no saved value this returns one year before today, so a first launch looks like a
 		// long absence.
-		DateTime datetime = DateTime.Parse(PlayerPrefs.GetString("LASTTIMEPLAYED",  (DateTime.Today.AddYears(-1)).ToString() ));
+		DateTime datetime = ParseDate(PlayerPrefs.GetString("LASTTIMEPLAYED",  (DateTime.Today.AddYears(-1)).ToString("s") ));
 		return datetime; 
 	}
 
@@ -176,7 +179,18 @@ public static class GameData
 	{
 		
 		// Unlike the first-played date, this stores the full time of day, not just the date.
-		PlayerPrefs.SetString("LASTTIMEPLAYED", DateTime.Now.ToString());
+		PlayerPrefs.SetString("LASTTIMEPLAYED", DateTime.Now.ToString("s"));
+	}
+
+	// A date in the sortable format; one saved before in the device's own format is read in that format
+	private static DateTime ParseDate(string text)
+	{
+		DateTime datetime;
+		if(DateTime.TryParseExact(text, "s", CultureInfo.InvariantCulture, DateTimeStyles.None, out datetime))
+		{
+			return datetime;
+		}
+		return DateTime.Parse(text);
 	}
 
 	public static int GetNumPlaysToday()

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -339,10 +340,15 @@ public class GameTests
 	[Fact]
 	public void NewDayStartsThePlaysAndTheBestDistanceOfTodayAgain()
 	{
+		// The phone's language changes between the two launches of the same day
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Start();
 		GameData.SetNumPlaysToday(4);
 		GameData.SetBestDistanceToday(900);
-		Start(false);
+		CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+		Assert.DoesNotContain("Exception", Start(false));
+		CultureInfo.CurrentCulture = culture;
 		Assert.Equal(4, NumPlaysData.instance.numPlays);
 		Assert.Equal(0, NumPlaysData.instance.numDays);
 		PlayerPrefs.SetString("LASTTIMEPLAYED", DateTime.Today.AddMinutes(-1).ToString());
