@@ -44,7 +44,7 @@ public class MoreCashDialog : MonoBehaviour
 				GameData.SetCash (currentCash);
 				textCurrentCash.text = currentCash.ToString ();
 
-				UpdateCashDel ();
+				UpdateCashDel?.Invoke ();
 
                 MusicSoundManager.instance.Play();
 				if (PlayerSoundManager.instance != null)
