@@ -36,15 +36,16 @@ public class AdsInit : MonoBehaviour
 		// Update ads cooldown
 		adsCoolDown -= Time.deltaTime;
 
-		// Check if the interstitial ad is available to show
-		if(!adShowed && AdsManager.IsInterstitialAdAvailable())
+		// Check if the cooldown is over and the interstitial ad is available to show
+		if(!adShowed && adsCoolDown <= 0 && AdsManager.IsInterstitialAdAvailable())
 		{
 			adShowed = true;
 			AdsManager.ShowInterstitialAd();		
+			ResetAdsCoolDown();
 		}
 	}
 
-	// Called from ScoreManager each time an interstitial ad has been showed to restart cooldown timer
+	// Called each time an interstitial ad has been showed to restart cooldown timer
 	public void ResetAdsCoolDown()
 	{
 		// The cooldown is saved at 60 and read back, so memory and storage match.

@@ -210,15 +210,15 @@ public class GameTests
 	}
 
 	[Fact]
-	public void InterstitialsShowOnLaunchAndAtGameOverOnceTheCooldownIsOver()
+	public void InterstitialsShowOnceTheCooldownIsOverThenAtGameOver()
 	{
-		Assert.Contains("interstitial ad shown", Start());
-		GameData.SetAdsCooldown(0);
-		Start(false);
+		Assert.DoesNotContain("interstitial", Start());
+		Assert.DoesNotContain("interstitial", Run("frames 3500"));
+		Assert.Contains("interstitial ad shown", Run("frames 200"));
+		Assert.DoesNotContain("interstitial", Run("frames 3700"));
 		Drive();
 		Run("frames 60", "tilt 1");
 		Assert.Contains("interstitial ad shown", Run("frames 900"));
-		Assert.Equal(60, GameData.GetAdsCooldown());
 		Run("click ButtonNextClick", "frames 61");
 		Assert.DoesNotContain("interstitial", Run("tilt 1", "frames 900"));
 	}
@@ -328,6 +328,7 @@ public class GameTests
 		GameData.SetNumPlaysToday(1);
 		GameData.SetAdsCooldown(0);
 		Start(false);
+		Run("frames 3700");
 		Drive();
 		Run("frames 300", "tilt 1");
 		Assert.DoesNotContain("interstitial", Run("frames 900"));
