@@ -56,7 +56,7 @@ public class SoundManager : MonoBehaviour
 		if(soundEnabled && clip != null)
 		{
 			// Use PlayClipAtPoint requires to set volume each time
-			AudioSource.PlayClipAtPoint(clip, Camera.main.transform.position);	
+			AudioSource.PlayClipAtPoint(clip, Camera.main.transform.position, audioSource.volume);	
 		}	
 	}
 }

@@ -50,7 +50,9 @@ public class GameTests
 	{
 		Start();
 		Assert.Contains("Sound: button", Run("click ButtonSettingsClick"));
-		Run("toggle toogleSound", "toggle toogleMusic", "slide sliderSound 0.2", "slide sliderMusic 0.3");
+		Run("slide sliderSound 0.2");
+		Assert.Contains("Sound: button at (0.00, 0.00, 0.00), volume 0.2", Run("click ButtonCloseClick"));
+		Run("click ButtonSettingsClick", "toggle toogleSound", "toggle toogleMusic", "slide sliderMusic 0.3");
 		Assert.DoesNotContain("Sound: button", Run("click ButtonCloseClick"));
 		Assert.Contains("SoundManager (paused, muted, volume 0.2", Shown);
 		Assert.Contains("MusicSoundManager (playing, muted, volume 0.3", Shown);
