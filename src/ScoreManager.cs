@@ -297,7 +297,7 @@ public class ScoreManager : MonoBehaviour
 		{
 			GameServicesManager.UnlockAchievement("YOUR_ACHIEVEMENT_ID_SCORE_30000");
 		}
-		else if(score > 50000f && score < 60000f)	
+		else if(score > 60000f && score < 70000f)	
 		{
 			GameServicesManager.UnlockAchievement("YOUR_ACHIEVEMENT_ID_SCORE_60000");
 		}
