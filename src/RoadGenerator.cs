@@ -301,16 +301,16 @@ public class RoadGenerator : MonoBehaviour
 		// If road type has changed we update all roads to the new type
 		if(hasRoadTypeChanged)
 		{
-			// After a type change the two old roads are dropped, not returned, so the new pool
-			// holds only the new type; -1 marks an empty slot.
-			roadIdsCurrent[0] = -1;
-			roadIdsCurrent[1] = -1;
+			// After a type change the two old roads move on and are disabled as the car leaves them
+			roadIdsCurrent[0] = roadIdsCurrent[1];
+			roadIdsCurrent[1] = roadIdsCurrent[2];
 			hasRoadTypeChanged = false;
 		}
 		else
 		{
-			// Insert the id of disabled road for future random calc
-			if(id != -1)
+			// Insert the id of disabled road for future random calc, only of the current type, so the
+			// new pool holds only the new type
+			if(id != -1 && roadInstanceList[id].GetComponent<Road>().roadType == currentRoadType)
 			{
 				roadIdsForRandom.Add(id);	
 			}
