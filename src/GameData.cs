@@ -156,7 +156,7 @@ public static class GameData
 
 		// Dates are written in the sortable format, which is the same in every language, so a
 		// language change between runs still reads them; a date saved before in the device's own
-		// format is written again in it.
+		// format is written again in the sortable one.
 		DateTime datetime = ParseDate(PlayerPrefs.GetString("FIRSTTIMEPLAYED",  DateTime.Today.ToString("s") ));
 		PlayerPrefs.SetString("FIRSTTIMEPLAYED", datetime.ToString("s"));
 		return datetime; 
