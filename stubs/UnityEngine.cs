@@ -343,7 +343,7 @@ namespace UnityEngine
 
 		public void Play() => isPlaying = true;
 		public void Pause() => isPlaying = false;
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1) => Debug.Log("Sound: " + clip.name + " at " + position + ", volume " + volume.ToString(CultureInfo.InvariantCulture));
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) => Debug.Log("Sound: " + clip.name + " at " + position + ", volume " + volume.ToString(CultureInfo.InvariantCulture));
 	}
 
 	// Saved data: a text file, one key a line, read at the game's launch and written on each change
