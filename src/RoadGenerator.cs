@@ -74,7 +74,7 @@ public class RoadGenerator : MonoBehaviour
 		for(int i=0; i<roadPrefabs.Length; i++)
 		{
 			// Instatiate road
-			roadInstance = Instantiate(roadPrefabs[i]) as GameObject;
+			roadInstance = Instantiate(roadPrefabs[i]);
 			// Get Road component
 			road = roadInstance.GetComponent<Road>();
 			// Add to road lists according to road type
@@ -116,7 +116,7 @@ public class RoadGenerator : MonoBehaviour
 				foreach(GameObject roadPrefab in roadPrefabs)
 				{
 					// Instatiate road
-					roadInstance = Instantiate(roadPrefab) as GameObject;
+					roadInstance = Instantiate(roadPrefab);
 					// Get Road component
 					road = roadInstance.GetComponent<Road>();
 					// Add to road lists according to road type
@@ -149,7 +149,7 @@ public class RoadGenerator : MonoBehaviour
 				foreach(GameObject roadPrefab in roadPrefabs)
 				{
 					// Instatiate road
-					roadInstance = Instantiate(roadPrefab) as GameObject;
+					roadInstance = Instantiate(roadPrefab);
 					// Get Road component
 					road = roadInstance.GetComponent<Road>();
 					// Add to road lists according to road type
@@ -181,7 +181,7 @@ public class RoadGenerator : MonoBehaviour
 				foreach(GameObject roadPrefab in roadPrefabs)
 				{
 					// Instatiate road
-					roadInstance = Instantiate(roadPrefab) as GameObject;
+					roadInstance = Instantiate(roadPrefab);
 					// Get Road component
 					road = roadInstance.GetComponent<Road>();
 					// Add to road lists according to road type

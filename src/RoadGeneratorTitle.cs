@@ -46,7 +46,7 @@ public class RoadGeneratorTitle : MonoBehaviour
 		for(int i=0; i<roadPrefabs.Length; i++)
 		{
 			// Instatiate road
-			instance = Instantiate(roadPrefabs[i]) as GameObject;
+			instance = Instantiate(roadPrefabs[i]);
 			instance.name = "Road_" + i;
 			// Set instance as inactive
 			instance.SetActive(false);

@@ -58,7 +58,7 @@ public class ZombieSpawner : MonoBehaviour
 	{
 		for (int i = 0; i < zombiePrefabs.Length; i++)
 		{
-			zombie = GameObject.Instantiate (zombiePrefabs [i]) as GameObject;
+			zombie = GameObject.Instantiate (zombiePrefabs [i]);
 			zombie.name = zombiePrefabs [i].name + "_" + zombieInstanceList.Count;
 
 			zombieIdsNoActive.Add (zombieInstanceList.Count);
@@ -72,7 +72,7 @@ public class ZombieSpawner : MonoBehaviour
 			{
 				for (int i = 0; i < zombiePrefabs.Length; i++) 
 				{
-					zombie = GameObject.Instantiate (zombiePrefabs [i]) as GameObject;
+					zombie = GameObject.Instantiate (zombiePrefabs [i]);
 					zombie.name = zombiePrefabs [i].name + "_" + zombieInstanceList.Count;
 
 					zombieIdsNoActive.Add (zombieInstanceList.Count);
