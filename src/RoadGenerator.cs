@@ -10,8 +10,8 @@ public class RoadGenerator : MonoBehaviour
 	public GameObject[] roadPrefabs;
 	// List of road instances
 	private List<GameObject> roadInstanceList = new List<GameObject>();
-	// Road type change distance const
-	private float nextRoadType = 1000f;
+	// Next road type change distance
+	private float nextRoadTypeDistance = 1000f;
 	// Road type change distance const
 	private float nextRoadTypeDistanceConst = 1000f;
 	// Current road type
@@ -279,7 +279,7 @@ public class RoadGenerator : MonoBehaviour
 		}
 
 		// Change road type if the car has reached required position
-		if(player.transform.position.z >= nextRoadType && !roadTypeChanging)
+		if(player.transform.position.z >= nextRoadTypeDistance && !roadTypeChanging)
 		{
 			roadTypeChanging = true;
 			ChangeRoadType();
@@ -367,6 +367,6 @@ public class RoadGenerator : MonoBehaviour
 		}
 
 		// Set a new road type change distance
-		nextRoadType += nextRoadTypeDistanceConst;
+		nextRoadTypeDistance += nextRoadTypeDistanceConst;
 	}
 }
