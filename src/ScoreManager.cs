@@ -218,7 +218,7 @@ public class ScoreManager : MonoBehaviour
 			{
 				GameData.SetBestDistanceToday(totalDistance);
 				
-				// numDays is read from NumPlaysData, whose logic is not in this file.
+				// Only from the second play of the day, two or more days after the first time played
 				if(NumPlaysData.instance.numPlays >= 2 && NumPlaysData.instance.numDays >= 2)
 				{
 					UIManager.instance.ShowRateUsDialog();
