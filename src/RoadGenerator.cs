@@ -31,7 +31,6 @@ public class RoadGenerator : MonoBehaviour
 	// Flags
 	private bool roadMoving;
 	private bool roadTypeChanging;
-	private bool hasRoadTypeChanged;
 	// Road size
 	private float middleRoadPosition;
 	private float blockSize;
@@ -293,31 +292,17 @@ public class RoadGenerator : MonoBehaviour
 		// Get the id of first road to disable
 		int id = roadIdsCurrent[0];
 		// Disable road
-		if(id != -1)
-		{
-			roadInstanceList[id].SetActive(false);
-		}
+		roadInstanceList[id].SetActive(false);
 
-		// If road type has changed we update all roads to the new type
-		if(hasRoadTypeChanged)
+		// Insert the id of disabled road for future random calc, only of the current type, so after a
+		// road type change the old roads are disabled as the car leaves them and the pool holds only the new type
+		if(roadInstanceList[id].GetComponent<Road>().roadType == currentRoadType)
 		{
-			// After a type change the two old roads move on and are disabled as the car leaves them
-			roadIdsCurrent[0] = roadIdsCurrent[1];
-			roadIdsCurrent[1] = roadIdsCurrent[2];
-			hasRoadTypeChanged = false;
+			roadIdsForRandom.Add(id);	
 		}
-		else
-		{
-			// Insert the id of disabled road for future random calc, only of the current type, so the
-			// new pool holds only the new type
-			if(id != -1 && roadInstanceList[id].GetComponent<Road>().roadType == currentRoadType)
-			{
-				roadIdsForRandom.Add(id);	
-			}
-			// Move the other roads to the first position
-			roadIdsCurrent[0] = roadIdsCurrent[1];
-			roadIdsCurrent[1] = roadIdsCurrent[2];
-		}
+		// Move the other roads to the first position
+		roadIdsCurrent[0] = roadIdsCurrent[1];
+		roadIdsCurrent[1] = roadIdsCurrent[2];
 
 		// Pick a new road within the available road ids
 		// We need a new road active at the end of the road
@@ -346,8 +331,6 @@ public class RoadGenerator : MonoBehaviour
 		// Check if there is a new road type
 		if(newRoadType != currentRoadType)
 		{
-			// Update flag
-			hasRoadTypeChanged = true;
 			// Delete id roads
 			roadIdsForRandom.Clear();
 			if(newRoadType == RoadTypeConst.RoadType.City)
